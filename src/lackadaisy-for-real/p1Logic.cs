@@ -46,7 +46,7 @@ public class p1Logic : MonoBehaviour
         }
         if (playerRB.velocity.x < -10f)
         {
-            playerRB.velocity = new Vector2(-10f, playerRB.velocity.y); ;
+            playerRB.velocity = new Vector2(-10f, playerRB.velocity.y);
         }
         if (playerRB.velocity.y > 7f)
         {

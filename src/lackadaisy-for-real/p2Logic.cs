@@ -43,7 +43,7 @@ public class p2Logic : MonoBehaviour
         }
         if (playerRB.velocity.x < -10f)
         {
-            playerRB.velocity = new Vector2(-10f, playerRB.velocity.y); ;
+            playerRB.velocity = new Vector2(-10f, playerRB.velocity.y);
         }
         if (playerRB.velocity.y > 7f)
         {
