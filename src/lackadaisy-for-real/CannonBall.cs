@@ -11,7 +11,7 @@ public class CannonBall : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float height = GetComponent<Rigidbody2D>().transform.position.y;
+        
     }
     void OnCollisionEnter2D(Collision2D col)
     {
